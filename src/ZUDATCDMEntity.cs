@@ -1,0 +1,117 @@
+using System;
+using Dot.StreamObject;
+
+namespace Ixlelin.Entity
+{
+  /// <summary>
+  /// [ZUDATCDM] Entity Class -> table codes and their descriptions
+  /// </summary>
+  public class ZUDATCDMEntity: EntityObject
+    {
+      private string   _TABLE_NAME        = "";
+      private string   _TABLE_NAME01      = "";
+      private DateTime _ZADD_DATE;
+      private string   _ZADD_USER         = "";
+      private DateTime _ZCHG_DATE;
+      private string   _ZCHG_USER         = "";
+      private string   _ZSECURITY_CODE1   = "";
+      private string   _ZSECURITY_CODE2   = "";
+      private string   _ZSECURITY_CODE3   = "";
+      private string   _ZSECURITY_CODE4   = "";
+      private string   _ZSECURITY_CODE5   = "";
+      private string   _ZSECURITY_CODE6   = "";
+      private int      _ZSECURITY_RIGHT   = 0;
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="TABLE_NAME")]
+				public string TABLE_NAME
+				{
+				  get {return _TABLE_NAME;}
+				  set {_TABLE_NAME = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="TABLE_NAME01")]
+				public string TABLE_NAME01
+				{
+				  get {return _TABLE_NAME01;}
+				  set {_TABLE_NAME01 = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZADD_DATE")]
+				public DateTime ZADD_DATE
+				{
+				  get {return _ZADD_DATE;}
+				  set {_ZADD_DATE = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZADD_USER")]
+				public string ZADD_USER
+				{
+				  get {return _ZADD_USER;}
+				  set {_ZADD_USER = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZCHG_DATE")]
+				public DateTime ZCHG_DATE
+				{
+				  get {return _ZCHG_DATE;}
+				  set {_ZCHG_DATE = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZCHG_USER")]
+				public string ZCHG_USER
+				{
+				  get {return _ZCHG_USER;}
+				  set {_ZCHG_USER = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZSECURITY_CODE1")]
+				public string ZSECURITY_CODE1
+				{
+				  get {return _ZSECURITY_CODE1;}
+				  set {_ZSECURITY_CODE1 = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZSECURITY_CODE2")]
+				public string ZSECURITY_CODE2
+				{
+				  get {return _ZSECURITY_CODE2;}
+				  set {_ZSECURITY_CODE2 = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZSECURITY_CODE3")]
+				public string ZSECURITY_CODE3
+				{
+				  get {return _ZSECURITY_CODE3;}
+				  set {_ZSECURITY_CODE3 = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZSECURITY_CODE4")]
+				public string ZSECURITY_CODE4
+				{
+				  get {return _ZSECURITY_CODE4;}
+				  set {_ZSECURITY_CODE4 = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZSECURITY_CODE5")]
+				public string ZSECURITY_CODE5
+				{
+				  get {return _ZSECURITY_CODE5;}
+				  set {_ZSECURITY_CODE5 = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZSECURITY_CODE6")]
+				public string ZSECURITY_CODE6
+				{
+				  get {return _ZSECURITY_CODE6;}
+				  set {_ZSECURITY_CODE6 = value;}
+				}
+
+				[AttributeMapping(TableName="ZUDATCDM", ColumnName="ZSECURITY_RIGHT")]
+				public int ZSECURITY_RIGHT
+				{
+				  get {return _ZSECURITY_RIGHT;}
+				  set {_ZSECURITY_RIGHT = value;}
+				}
+  }
+
+}
