@@ -238,9 +238,10 @@ namespace Ixlelin.UserPanel
                     while (i < column_set.Length)
                     {
                         String column_name = column_set[i];
-                        // Any name that does not match a public instance member of ZUDATCDMEntity
-                        // is skipped before it reaches an expression. Names are trimmed and
-                        // matched without regard to case.
+                        // Any name whose column part (after its table, as in "ZUDATCDM.TABLE_NAME01")
+                        // does not match a public instance member of ZUDATCDMEntity is skipped
+                        // before it reaches an expression. Names are trimmed and matched without
+                        // regard to case.
                         if (column_name != "" && !IsEntityColumn(column_name))
                         {
                             i += 1;
@@ -509,11 +510,13 @@ namespace Ixlelin.UserPanel
 
         /// <summary>
         /// Checks a client-supplied column name against ZUDATCDMEntity's public instance members,
-        /// trimmed and without regard to case. It is the only check a lookup column name gets.
+        /// trimmed and without regard to case; a name qualified by its table is checked by its
+        /// column part. It is the only check a lookup column name gets.
         /// </summary>
         private static bool IsEntityColumn(String column_name)
         {
-            return typeof(ZUDATCDMEntity).GetMember(column_name.Trim(),
+            String[] name_parts = column_name.Trim().Split('.');
+            return typeof(ZUDATCDMEntity).GetMember(name_parts[name_parts.Length - 1],
                 BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase).Length > 0;
         }
     }

@@ -82,9 +82,9 @@ namespace Ixlelin.UserPanel
                   _XEventArgs.Data["LOOKUP_DATA"] = _UID02002AV.ZZLookup;
                   _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "TABLE_NAME";
                   _UID02002AV.ZZPanels["UID02002A", "lookup"] = _UID02002AV.ZZLookup;
-                  // This stores the lookup text as the column, so a later ACTIVETAB restores
-                  // ZZWebOption as the lookup text and not as an empty option.
-                  _UID02002AV.ZZPanels["UID02002A", "column"] = _UID02002AV.ZZLookup;
+                  // The empty option is stored as the column, so a later ACTIVETAB restores
+                  // ZZWebOption as an empty option.
+                  _UID02002AV.ZZPanels["UID02002A", "column"] = _UID02002AV.ZZWebOption;
                 }
             }
           else if (cDefined_Code == "PICKUP")

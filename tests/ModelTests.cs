@@ -144,6 +144,20 @@ namespace Ixlelin.UserPanel.Tests
         }
 
       [Fact]
+      public void LookupSearchesTheColumnsNamedWithTheirTable()
+        {
+          Add("ACCT", "Accounts"); Add("CUST", "Customers"); Add("ZZZ", "Customer groups");
+          UID02002AM model = Model();
+          XEventArgs lookup = Event("LOOKUP");
+          lookup.Data["LOOKUP_COLUMN_NAME"] = "ZUDATCDM.TABLE_NAME01";
+          lookup.Data["LOOKUP_DATA"] = "CUST";
+          Assert.Equal("CUST", model.Retrieves(lookup, Entity()).TABLE_NAME);
+          lookup.Data["LOOKUP_COLUMN_NAME"] = ";ZUDATCDM.TABLE_NAME;ZUDATCDM.TABLE_NAME01";
+          lookup.Data["LOOKUP_DATA"] = "groups";
+          Assert.Equal("ZZZ", model.Retrieves(lookup, Entity()).TABLE_NAME);
+        }
+
+      [Fact]
       public void DefaultFillsTheStoredDefaults()
         {
           Sql("UPDATE ZZDEFAULT SET DEFAULT_VALUE = 'NEW' WHERE FIELD_NAME = 'TABLE_NAME'");

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Ixlelin.UserPanel.Tests
@@ -58,6 +59,30 @@ namespace Ixlelin.UserPanel.Tests
           Add("A", "a"); Add("B", "b");
           Assert.Contains(Field("TABLE_NAME", "B"), Page("ZZEventArgs=DELETE&ZZEventStatus=VIEW&Txt_ZUDATCDM_TABLE_NAME=A"));
           Assert.Equal("B", Sql("SELECT group_concat(TABLE_NAME) FROM ZUDATCDM"));
+        }
+
+      [Fact]
+      public void TheQuickSearchShowsTheFirstMatchAndFiltersTheList()
+        {
+          Add("ACCT", "Accounts"); Add("CUST", "Customers"); Add("ZZZ", "Customer groups");
+          string page = Page("ZZEventArgs=RETRIEVE;LOOKUP&ZZEventStatus=VIEW&Txt_Quick_Field=ZUDATCDM.TABLE_NAME01&Txt_Quick_Lookup=cust");
+          Assert.Contains(Field("TABLE_NAME", "CUST"), page);
+          Assert.Contains("<td>ZZZ</td>", page);
+          Assert.DoesNotContain("<td>ACCT</td>", page);
+          page = Page("ZZEventArgs=RETRIEVE;LOOKUP&ZZEventStatus=VIEW&Txt_Quick_Field=ZZLOOKUP_ANY_COLUMN&Txt_Quick_Lookup=groups");
+          Assert.Contains(Field("TABLE_NAME", "ZZZ"), page);
+          Assert.DoesNotContain("<td>CUST</td>", page);
+        }
+
+      [Fact]
+      public void ASearchWithNoColumnOptionSavesNoColumnForTheTab()
+        {
+          Add("A", "a"); Add("B", "b");
+          string page = Page("ZZEventArgs=RETRIEVE;LOOKUP&ZZEventStatus=VIEW&Txt_Quick_Lookup=B");
+          Assert.Contains(Field("TABLE_NAME", "B"), page);
+          string column = Regex.Match(page, "name=\"ZZP.UID02002A.column\" value=\"([^\"]*)\"").Groups[1].Value;
+          Assert.Equal("", column);
+          Assert.DoesNotContain(" selected>", Page("ZZEventArgs=RETRIEVE;ACTIVETAB&ZZEventStatus=VIEW&ZZP.UID02002A.lookup=B&ZZP.UID02002A.column=" + column));
         }
 
       [Fact]
