@@ -254,13 +254,12 @@ namespace Ixlelin.Framework.UI
   /// </summary>
   public class WebPanels
     {
-      internal VContexts Values = new VContexts();
-      internal List<string> Keys = new List<string>();
+      internal Dictionary<string, string> Values = new Dictionary<string, string>();
 
       public string this[string uid, string key]
         {
-          get { return Values[uid + "." + key]; }
-          set { if (!Keys.Contains(uid + "." + key)) Keys.Add(uid + "." + key); Values[uid + "." + key] = value; }
+          get { string value; return Values.TryGetValue(uid + "." + key, out value) ? value : ""; }
+          set { Values[uid + "." + key] = value; }
         }
 
       public void setValue(string uid, string key, VContexts values) { this[uid, key] = values.Serialize(); }
@@ -380,7 +379,7 @@ namespace Ixlelin.Framework.UI
           w.Write(Hidden("ZZEventArgs", "") + Hidden("ZZEventStatus", "") + Hidden("ZZEventOpts", "") + Hidden("ZZEventStage", VIEW_STAGEU_CODE));
           w.Write(Hidden("ZZLiveBlock", ZZLiveBlock) + Hidden("LOGON_LANG", LOGON_LANG) + Hidden("IsPostBack", "1"));
           w.Write(Hidden("ZZVIEW_STATUS_CODE", WindowsStatus["ZZVIEW_STATUS_CODE"]) + Hidden("ZZVIEW_STAGEU_CODE", WindowsStatus["ZZVIEW_STAGEU_CODE"]));
-          foreach (string key in _Panels.Keys) w.Write(Hidden("ZZP." + key, _Panels.Values[key]));
+          foreach (KeyValuePair<string, string> panel in _Panels.Values) w.Write(Hidden("ZZP." + panel.Key, panel.Value));
           w.Write("<div class=\"tab\">" + Button(captions.Caption(UID_CODE, UID_CODE), Event("RETRIEVE;ACTIVETAB", "VIEW")) + "</div>");
 
           w.Write("<div class=\"toolbar\">");

@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Ixlelin.UserPanel.Tests
@@ -80,9 +79,8 @@ namespace Ixlelin.UserPanel.Tests
           Add("A", "a"); Add("B", "b");
           string page = Page("ZZEventArgs=RETRIEVE;LOOKUP&ZZEventStatus=VIEW&Txt_Quick_Lookup=B");
           Assert.Contains(Field("TABLE_NAME", "B"), page);
-          string column = Regex.Match(page, "name=\"ZZP.UID02002A.column\" value=\"([^\"]*)\"").Groups[1].Value;
-          Assert.Equal("", column);
-          Assert.DoesNotContain(" selected>", Page("ZZEventArgs=RETRIEVE;ACTIVETAB&ZZEventStatus=VIEW&ZZP.UID02002A.lookup=B&ZZP.UID02002A.column=" + column));
+          Assert.Contains("name=\"ZZP.UID02002A.column\" value=\"\"", page);
+          Assert.DoesNotContain(" selected>", Page("ZZEventArgs=RETRIEVE;ACTIVETAB&ZZEventStatus=VIEW" + Posted(page)));
         }
 
       [Fact]
@@ -105,13 +103,15 @@ namespace Ixlelin.UserPanel.Tests
       [Fact]
       public void TheTabBringsBackTheLastLookupColumnStageAndRecord()
         {
-          Add("A", "a"); Add("B", "b");
-          string page = Page("ZZEventArgs=RETRIEVE;ACTIVETAB&ZZEventStatus=VIEW&ZZP.UID02002A.lookup=bb&ZZP.UID02002A.column=ZUDATCDM.TABLE_NAME01"
-                             + "&ZZP.UID02002A.stage=S1&ZZP.UID02002A.XTABLE_NAME=B");
-          Assert.Contains("name=\"Txt_Quick_Lookup\" value=\"bb\"", page);
+          Add("A", "a"); Add("BB", "bb"); Add("CB", "cb");
+          string page = Page("ZZEventArgs=RETRIEVE;LOOKUP&ZZEventStatus=VIEW&ZZEventStage=S1&Txt_Quick_Field=ZUDATCDM.TABLE_NAME01&Txt_Quick_Lookup=b");
+          page = Page("ZZEventArgs=RETRIEVE;PICKUP&ZZEventStatus=VIEW&ZZEventOpts=VEFCTEVfTkFNRT1DQg==" + Posted(page));
+          page = Page("ZZEventArgs=RETRIEVE;ACTIVETAB&ZZEventStatus=VIEW" + Posted(page));
+          Assert.Contains("name=\"Txt_Quick_Lookup\" value=\"b\"", page);
           Assert.Contains("<option value=\"ZUDATCDM.TABLE_NAME01\" selected>", page);
           Assert.Contains("name=\"ZZVIEW_STAGEU_CODE\" value=\"S1\"", page);
-          Assert.Contains(Field("TABLE_NAME", "B"), page);
+          Assert.Contains(Field("TABLE_NAME", "CB"), page);
+          Assert.DoesNotContain("<td>A</td>", page);
         }
 
       [Fact]

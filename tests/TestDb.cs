@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
 using Mono.Data.Sqlite;
 using Dot.StreamObject;
@@ -52,6 +54,13 @@ namespace Ixlelin.UserPanel.Tests
           model.ZZLOGON_ID = logon;
           model.Initialize();
           return model;
+        }
+
+      // The hidden values that a page posts back, but for the event's own and those Page sends.
+      protected static string Posted(string page)
+        {
+          return string.Concat(Regex.Matches(page, "type=\"hidden\" name=\"(?!ZZEvent(?:Args|Status|Opts)\"|ZZLiveBlock|IsPostBack)([^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
+                                    .Select(m => "&" + m.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value))));
         }
 
       // One request to the page's handler; the values go in the query string.
