@@ -122,7 +122,6 @@ namespace Ixlelin.Framework.Util
 
       public object this[string name]
         {
-          get { return _Row[name]; }
           set { _Row[name] = Convert.ToString(value, CultureInfo.InvariantCulture); }
         }
 

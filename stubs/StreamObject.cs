@@ -58,7 +58,6 @@ namespace Dot.StreamObject
     {
       private SqliteConnection _Connection;
       private SqliteTransaction _Transaction;
-      private bool _Writeable;
       // The values of the statement that ZZQLite made last, for QueryRows to bind.
       internal List<object> Parameters = new List<object>();
 
@@ -69,10 +68,8 @@ namespace Dot.StreamObject
 
       public bool Writeable
         {
-          get { return _Writeable; }
           set
             {
-              _Writeable = value;
               if (value && _Transaction == null)
                 {
                   if (_Connection.State != ConnectionState.Open) _Connection.Open();
