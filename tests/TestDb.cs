@@ -15,7 +15,7 @@ namespace Ixlelin.UserPanel.Tests
   /// <summary>
   /// A new database from the two SQL scripts for each test, named by the DbName environment value.
   /// </summary>
-  public abstract class TestDb
+  public abstract class TestDb : IDisposable
     {
       protected readonly string Db = Path.Combine(Path.GetTempPath(), "UID02002A-" + Guid.NewGuid() + ".db");
 
@@ -24,6 +24,11 @@ namespace Ixlelin.UserPanel.Tests
           string root = AppDomain.CurrentDomain.BaseDirectory + "/../../../../";
           Environment.SetEnvironmentVariable("DbName", Db);
           Sql(File.ReadAllText(root + "stubs/framework.sql") + File.ReadAllText(root + "src/UID02002A.sql"));
+        }
+
+      public void Dispose()
+        {
+          File.Delete(Db);
         }
 
       protected string Sql(string sql, params object[] values)
