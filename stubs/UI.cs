@@ -155,11 +155,10 @@ namespace Ixlelin.Framework.UI
       public string UID_CODE = "", DbName = "";
       internal List<AComponent> Objects = new List<AComponent>();
       internal List<AComponent> AuthObjects = new List<AComponent>();
-      internal List<VContexts> Depends = new List<VContexts>();
-
       public void AddObject(AComponent component) { Objects.Add(component); }
       public void AuthObject(AComponent component) { AuthObjects.Add(component); }
-      public void AddXDepend(List<VContexts> depends) { Depends.AddRange(depends); }
+      // No field depends on another in this stand-in, so the form has nothing to keep of them.
+      public void AddXDepend(List<VContexts> depends) { }
     }
 
   /// <summary>
