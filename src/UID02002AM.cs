@@ -238,11 +238,11 @@ namespace Ixlelin.UserPanel
                     while (i < column_set.Length)
                     {
                         String column_name = column_set[i];
-                        // Any name whose column part (after its table, as in "ZUDATCDM.TABLE_NAME01")
-                        // does not match a public instance member of ZUDATCDMEntity is skipped
-                        // before it reaches an expression. Names are trimmed and matched without
-                        // regard to case.
-                        if (column_name != "" && !IsEntityColumn(column_name))
+                        // An empty name, or one whose column part (after its table, as in
+                        // "ZUDATCDM.TABLE_NAME01") does not match a public instance member of
+                        // ZUDATCDMEntity, is skipped before it reaches an expression. Names are
+                        // trimmed and matched without regard to case.
+                        if (!IsEntityColumn(column_name))
                         {
                             i += 1;
                             continue;

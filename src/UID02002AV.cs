@@ -176,8 +176,8 @@ namespace Ixlelin.UserPanel
 			if (_ZZLOOKUP_ANY_COLUMN == true)
 			{
 				_WebOption.Add("ZZLOOKUP_ANY_COLUMN", _Captions.Caption(UID_CODE, "lbl_ZZLOOKUP_ANY_COLUMN"));
-				_WebOption.STATUS_CODE = "HIDDEN";
-				_WebOption.VIEW_STAGEU_CODE = "HIDDEN";
+				_WebOption.STATUS_CODE = "VIEW";
+				_WebOption.VIEW_STAGEU_CODE = "VIEW";
 			}
 			_WebOption.Add("ZUDATCDM.TABLE_NAME", _Captions.Caption(UID_CODE, "lbl_TABLE_NAME"));_WebOption.Add("ZUDATCDM.TABLE_NAME01", _Captions.Caption(UID_CODE, "lbl_TABLE_NAME01"));
 			_WebLookup.UGET_CODE = "QDD02002A";

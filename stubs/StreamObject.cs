@@ -311,8 +311,10 @@ namespace Dot.StreamObject
 
       internal void Term(string column, string op, object value)
         {
+          // A name that maps to no column fails, as the statement would.
           string name = Column(_EntityType, column);
-          if (name != null) _Terms.Add(Tuple.Create(name, op, value));
+          if (name == null) throw new ArgumentException("No column " + column + " in " + _EntityType.Name);
+          _Terms.Add(Tuple.Create(name, op, value));
         }
 
       public void Equals(string column, string value)      { Term(column, "=", value); }

@@ -387,10 +387,18 @@ namespace Ixlelin.Framework.UI
               w.Write(Button(captions.Caption(UID_CODE, b[0]), Event(b[1], b[2])));
           w.Write("</div>");
 
-          w.Write("<div class=\"lookup\"><select name=\"" + AComponent.A(_LookUp.XWebOption.Name) + "\"><option value=\"\"></option>");
-          foreach (KeyValuePair<string, string> o in _LookUp.XWebOption.Options)
-            w.Write("<option value=\"" + AComponent.A(o.Key) + "\"" + (o.Key == _LookUp.XWebOption.Text ? " selected" : "") + ">" + AComponent.H(o.Value) + "</option>");
-          w.Write("</select> <input type=\"text\" name=\"" + AComponent.A(_LookUp.Name) + "\" value=\"" + AComponent.A(_LookUp.Text) + "\"> ");
+          w.Write("<div class=\"lookup\">");
+          // A HIDDEN column option posts its value but offers no choice.
+          if (_LookUp.XWebOption.STATUS_CODE == "HIDDEN")
+            _LookUp.XWebOption.Render(w, VIEW_STATUS_CODE);
+          else
+            {
+              w.Write("<select name=\"" + AComponent.A(_LookUp.XWebOption.Name) + "\"><option value=\"\"></option>");
+              foreach (KeyValuePair<string, string> o in _LookUp.XWebOption.Options)
+                w.Write("<option value=\"" + AComponent.A(o.Key) + "\"" + (o.Key == _LookUp.XWebOption.Text ? " selected" : "") + ">" + AComponent.H(o.Value) + "</option>");
+              w.Write("</select>");
+            }
+          w.Write(" <input type=\"text\" name=\"" + AComponent.A(_LookUp.Name) + "\" value=\"" + AComponent.A(_LookUp.Text) + "\"> ");
           w.Write(Button(captions.Caption(UID_CODE, "Search"), Event("RETRIEVE;LOOKUP", "VIEW")) + "</div>");
 
           w.Write("<div class=\"form\"><div>");
