@@ -120,7 +120,7 @@ namespace Ixlelin.UserPanel
 
             QueryRows           _QueryRows	= new QueryRows(Trans);
             _QueryRows.CommandText				= Sqls_01.SQLStatement;
-            _QueryRows.Top						= 10;
+            _QueryRows.Top						= objEventArgs.Top + 1;
             _QueryRows.Open();
 
             Wxf  _Wxf                               = new Wxf();
@@ -315,7 +315,6 @@ namespace Ixlelin.UserPanel
             {
                 // Only the first row is used; the ordering above decides which row that is.
                 ZUDATCDMEntity  _ZUDATCDM              = _ZUDATCDMs[0];
-                ZZTrace.IXLELIN_DEBUG_LOG             = true;
                 _Entity.TABLE_NAME                      = _ZUDATCDM.TABLE_NAME;
                 _Entity.TABLE_NAME01                    = _ZUDATCDM.TABLE_NAME01;
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Dot.StreamObject;
 using Ixlelin.Framework.Business;
 using Ixlelin.Framework.Util;
 using Xunit;
@@ -68,6 +69,7 @@ namespace Ixlelin.UserPanel.Tests
           UID02002AM model = Model();
           UID02002AE entity = model.Retrieves(Event("PICKUP"), Entity("B"));
           Assert.Equal("b|Verified", entity.TABLE_NAME01 + "|" + entity.DATA_STATUS_CODE);
+          Assert.False(ZZTrace.IXLELIN_DEBUG_LOG);
           Assert.Equal("a", model.Retrieves(Event("CANCEL"), Entity("B", "typed")).TABLE_NAME01);
         }
 
@@ -135,12 +137,18 @@ namespace Ixlelin.UserPanel.Tests
       public void SearchFillsWxfWithTheMatchingRowsAndTheirKeys()
         {
           Add("CUST", "Customers"); Add("ITEM", "Items"); Add("ZZZ", "Customer groups");
+          for (int n = 10; n < 22; n++) Add("R" + n, "Row " + n);
+          UID02002AM model = Model();
           XEventArgs search = new XEventArgs { Top = 5 };
           search.Data["T1"] = "ZUDATCDM.TABLE_NAME01";
           search.Data["V1"] = "CUSTOMER";
-          Wxf rows = Model().Search(search, Entity()).Wxf;
+          Wxf rows = model.Search(search, Entity()).Wxf;
           Assert.Equal(new[] { "CUST", "ZZZ" }, rows.Rows.Select(r => r["TABLE_NAME"]));
           Assert.Equal(ZZGeneral.Base64Encoder("TABLE_NAME=ZZZ"), rows.Rows[1]["PK_DATA"]);
+          // More than ten rows when Top asks for them.
+          search.Top = 20;
+          search.Data["V1"] = "ROW";
+          Assert.Equal(12, model.Search(search, Entity()).Wxf.Rows.Count);
         }
 
       [Fact]
