@@ -287,7 +287,7 @@ namespace Ixlelin.UserPanel
           catch (LogisticException ex)
             {
               // Business exceptions are shown to the user and roll back the work; other exceptions
-              // are only logged.
+              // are shown by their message, logged and rolled back too.
               _UID02002AV.Exceptions.Add(ex);
               ZZTrace.Error(ZFILE_NAME, ex);
 
@@ -302,6 +302,7 @@ namespace Ixlelin.UserPanel
             }
           catch (Exception ex)
             {
+              _UID02002AV.Exceptions.Add(new LogisticException(ZFILE_NAME, ex.Message));
               ZZTrace.Error(ZFILE_NAME, ex);
 
               try
