@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Dot.StreamObject;
 
-using Dot.StreamObject;
 using Ixlelin.Framework.Util;
 using Ixlelin.Framework;
 

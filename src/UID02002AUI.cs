@@ -332,7 +332,6 @@ namespace Ixlelin.UserPanel
           _UID02002AV.OnInit(objHttpContext);
 
           this.DbName          = _UID02002AV.DbName;
-          this.DbName          = _UID02002AV.DbName;
           this.ZZEventArgs     = _UID02002AV.ZZEventArgs;
           this.ZZVIEW_STATUS_CODE = _UID02002AV.ZZVIEW_STATUS_CODE;
           _UID02002AM.ZZLOGON_ID  = _UID02002AV.ZZLOGON_ID;
