@@ -16,7 +16,6 @@ namespace Ixlelin.UserPanel
         private const String ZFILE_NAME = "UID02002AM";
         private const String IXLELIN_EDITION = "MIN";
         private CriteriaRetrieve	objRetrieveEntity;
-        private List<EntityObject>	objEntityContainer;
         private Condition			objCondition;
         private ZZDefault			objDefault = new ZZDefault();
         private ZZDataPermission	_DataPermission = new ZZDataPermission();
@@ -177,7 +176,6 @@ namespace Ixlelin.UserPanel
                 _Entity.Exceptions.Add(new LogisticException("UID02002A", "NotAccessRight"));
                 return _Entity;
             }
-            List<UID02002AE>       _Container   = new List<UID02002AE>();
             CriteriaRetrieve       objRetrieveEntity = new CriteriaRetrieve(typeof(ZUDATCDMEntity));
             objRetrieveEntity.Top                               = objEventArgs.Top;
             objCondition	                                    = objRetrieveEntity.NewCondition();
@@ -253,10 +251,10 @@ namespace Ixlelin.UserPanel
                         if (objEventArgs.Data.Count > 1)
                         {
                             Condition cond1 = objCondition.NewCondition();
-                            cond1.Expression(column_name + "", LOOKUP_DATA);
+                            cond1.Expression(column_name, LOOKUP_DATA);
                         }
                         else
-                            objCondition.Expression(column_name + "", LOOKUP_DATA);
+                            objCondition.Expression(column_name, LOOKUP_DATA);
                         i += 1;
                     }
                     objRetrieveEntity.OrderBy("TABLE_NAME", _ORDER_BY);
@@ -349,8 +347,6 @@ namespace Ixlelin.UserPanel
                 return _Entity;
 
             ZUDATCDMEntity _ZUDATCDM                       = new ZUDATCDMEntity();
-            ZZHDKeyLib hDocument = new ZZHDKeyLib();
-            hDocument.Trans                             = Trans;
             
             _ZUDATCDM.TABLE_NAME                        = _Entity.TABLE_NAME;
 

@@ -309,7 +309,7 @@ namespace Ixlelin.UserPanel
                 {
                   Trans.RollBack();
                 }
-              catch (Exception xe)
+              catch (Exception)
                 {
                 }
             }

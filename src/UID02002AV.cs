@@ -185,9 +185,6 @@ namespace Ixlelin.UserPanel
 			_WebLookup.DbName = DbName;
 			_WebLookup.XWebOption = _WebOption;
 			oWindow.AddLookUp(_WebLookup);
-			XOption _XOption = new XOption();
-			_XOption.UID_CODE = UID_CODE;
-			_XOption.Trans = Trans;
 			XDepend _XDepend = new XDepend();
 			_XDepend.UID_CODE = UID_CODE;
 			_XDepend.Trans = Trans;

@@ -320,11 +320,6 @@ namespace Ixlelin.Framework.Business
           PK_COLUMN_BIT = Trans.Rows("SELECT 1 FROM pragma_table_info(@p0) WHERE name = @p1 AND pk > 0", table, column).Count > 0;
         }
     }
-
-  public class ZZHDKeyLib
-    {
-      public StreamContext Trans;
-    }
 }
 
 namespace Ixlelin.Framework
@@ -388,11 +383,5 @@ namespace Ixlelin.Framework
           get { return _Values[name]; }
           set { _Values[name] = value; }
         }
-    }
-
-  public class XOption
-    {
-      public string UID_CODE = "";
-      public StreamContext Trans;
     }
 }
