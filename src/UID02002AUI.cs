@@ -109,8 +109,8 @@ namespace Ixlelin.UserPanel
 
               oWebWxfPanel.VIEW_STATUS = _UID02002AV.ZZPanels.getVContexts("UID02002A", "view_status");
 
-              // The key is read from "XTABLE_NAME", which this class never writes; it has to be
-              // filled elsewhere or the key stays empty.
+              // The key is read from "XTABLE_NAME", which the view's getValue writes when the
+              // page is rendered.
               _UID02002AE.TABLE_NAME = _UID02002AV.ZZPanels["UID02002A", "XTABLE_NAME"];
             }
 

@@ -435,7 +435,7 @@ namespace Ixlelin.UserPanel
 				if (_WebOption.Text != "" && _WebLookup.Text != "")
 				{
 					// The leading ';' before each name builds a list like ";A;B", in the same form
-					// the semicolon test above expects.
+					// the semicolon test below expects.
 					String _Wxf_Field_Fixed = "";
 					_Wxf_Field_Fixed += ";ZUDATCDM.TABLE_NAME";_Wxf_Field_Fixed += ";ZUDATCDM.TABLE_NAME01";
 					ZZTrace.Error(ZFILE_NAME, "lookup_xxxxxx" + _WebOption.Text);
